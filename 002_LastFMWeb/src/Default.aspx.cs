@@ -210,6 +210,7 @@ namespace LastFMWeb
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 StreamReader loResponseStream = new StreamReader(response.GetResponseStream());
                 string json = loResponseStream.ReadLine();
+                response.Close();
                 return artist.getEvents.ArtistEventsApi.FromJson(json.Replace("#", ""));
             }
             catch
@@ -226,6 +227,7 @@ namespace LastFMWeb
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 StreamReader loResponseStream = new StreamReader(response.GetResponseStream());
                 string json = loResponseStream.ReadLine();
+                response.Close();
                 return album.getinfo.Api.FromJson(json.Replace("#", ""));
             }
             catch
@@ -242,6 +244,7 @@ namespace LastFMWeb
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 StreamReader loResponseStream = new StreamReader(response.GetResponseStream());
                 string json = loResponseStream.ReadLine();
+                response.Close();
                 return artist.getinfo.ArtistApi.FromJson(json.Replace("#", ""));
             }
             catch
