@@ -106,12 +106,12 @@ namespace Cover_Downloader
       try
       {
         // The title "HDXLOGOTAG" switches the search to the artist's logo; any other title asks
-        // for exact 300x300 images. Only the artist goes into the query, and a null title throws
+        // for exact 300x300 images with the artist and the title in the query. A null title throws
         // here, so the caller gets false.
         if (!albumTitle.Equals("HDXLOGOTAG"))
         {
           vHttpWebRequest = (HttpWebRequest)WebRequest.Create(GOOGLE_URL_SOURCE +
-          HttpUtility.UrlEncode(albumArtist) + "&safe=off&gbv=2&tbm=isch&source=lnt&tbs=isz:ex,iszw:300,iszh:300");
+          HttpUtility.UrlEncode(albumArtist + " " + albumTitle) + "&safe=off&gbv=2&tbm=isch&source=lnt&tbs=isz:ex,iszw:300,iszh:300");
         }
         else
         {
@@ -130,18 +130,18 @@ namespace Cover_Downloader
           StreamReader vStreamReader = new StreamReader(vHttpWebResponse.GetResponseStream());
           List<Uri> imageLinks = FetchLinksFromGoogleSource(vStreamReader.ReadToEnd());
           // Links arrive in the order their parameters appear in the page. Each pair is read as
-          // thumbnail then full-size. This method fills only slots 3 and 4.
+          // full-size (imgurl) then thumbnail (tbnid). This method fills only slots 3 and 4.
           if (imageLinks.Count > 1)
           {
-            FCoverImage3LQ = imageLinks[0].ToString();
-            FCoverImage3HQ = imageLinks[1].ToString();
+            FCoverImage3LQ = imageLinks[1].ToString();
+            FCoverImage3HQ = imageLinks[0].ToString();
           }
           // The second pair is stored only when the parser found all four links. Three links leave
           // slot 4 as it was.
           if (imageLinks.Count > 3)
           {
-            FCoverImage4LQ = imageLinks[2].ToString();
-            FCoverImage4HQ = imageLinks[3].ToString();
+            FCoverImage4LQ = imageLinks[3].ToString();
+            FCoverImage4HQ = imageLinks[2].ToString();
           };
         };
         // This is set whenever no exception occurs, even for a non-OK status or zero links; only
