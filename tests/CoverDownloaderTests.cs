@@ -15,8 +15,6 @@ namespace Tests
     public CoverDownloaderTests()
     {
       WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:18082");
-      // Under Mono a response that is never closed keeps its connection, and the class closes none.
-      ServicePointManager.DefaultConnectionLimit = 50;
     }
 
     // Each Cover element of cover_<id>.xml as { ImageLow, ImageHigh }.

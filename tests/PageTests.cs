@@ -32,7 +32,7 @@ namespace Tests
             Assert.Equal("Copper Harbour", Label(page, "LabelArtist"));
             Assert.Equal("Low Tide", Label(page, "LabelAlbum"));
             Assert.Equal("indie rock, post-punk, scottish, guitar pop", Label(page, "LabelTags"));
-            Assert.Equal("Low Tide is the first album by Copper Harbour, recorded at Pilrig Studios in <b>2010</b>.", Label(page, "LabelWiki"));
+            Assert.Equal("Low Tide is the first album by Copper Harbour, recorded at Pilrig Studios in &lt;b&gt;2010&lt;/b&gt;.", Label(page, "LabelWiki"));
             Assert.Equal("Copper Harbour are a four-piece band from Leith. They signed to Northlight Records in 2009.", Label(page, "LabelBio"));
             Assert.Contains("<img id=\"ImageCover\" src=\"http://userserve.example.com/serve/126/copper-harbour.png\"", page);
             Assert.Equal("ALBUM", Label(page, "lblAlbum"));
@@ -47,6 +47,15 @@ namespace Tests
             Assert.Equal("Copper Harbour", Label(page, "LabelArtist"));
             Assert.Equal("", Label(page, "LabelAlbum"));
             Assert.Equal("", Label(page, "LabelWiki"));
+        }
+
+        [Fact]
+        public void ArtistWithFewerThanFourTagsIsShown()
+        {
+            string page = Page("artist=Mira+Solenne&album=Glass+Orchard");
+            Assert.Equal("Mira Solenne", Label(page, "LabelArtist"));
+            Assert.Equal("dream pop, electronic, ambient", Label(page, "LabelTags"));
+            Assert.Equal("Glass Orchard", Label(page, "LabelAlbum"));
         }
 
         [Fact]

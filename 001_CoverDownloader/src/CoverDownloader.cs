@@ -144,6 +144,7 @@ namespace Cover_Downloader
             FCoverImage4HQ = imageLinks[2].ToString();
           };
         };
+        vHttpWebResponse.Close();
         // This is set whenever no exception occurs, even for a non-OK status or zero links; only
         // an exception yields false.
         Result = true;

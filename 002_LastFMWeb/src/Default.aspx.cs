@@ -83,39 +83,39 @@ namespace LastFMWeb
                     }
 
                     //Set the album label text
-                    if (AlbumData.Album != null && !string.IsNullOrEmpty(AlbumData.Album.Name))
+                    if (AlbumData != null && AlbumData.Album != null && !string.IsNullOrEmpty(AlbumData.Album.Name))
                     {
                         LabelAlbum.Text = Server.HtmlEncode(AlbumData.Album.Name);
                     }
 
                     //Set the tags label text
-                    if (!string.IsNullOrEmpty(ArtistData.Artist.Tags.Tag[0].Name))
+                    if (ArtistData.Artist.Tags.Tag.Length > 0 && !string.IsNullOrEmpty(ArtistData.Artist.Tags.Tag[0].Name))
                     {
                         LabelTags.Text = Server.HtmlEncode(ArtistData.Artist.Tags.Tag[0].Name);
                     }
-                    if (!string.IsNullOrEmpty(ArtistData.Artist.Tags.Tag[1].Name))
+                    if (ArtistData.Artist.Tags.Tag.Length > 1 && !string.IsNullOrEmpty(ArtistData.Artist.Tags.Tag[1].Name))
                     {
                         LabelTags.Text += ", " + Server.HtmlEncode(ArtistData.Artist.Tags.Tag[1].Name);
                     }
-                    if (!string.IsNullOrEmpty(ArtistData.Artist.Tags.Tag[2].Name))
+                    if (ArtistData.Artist.Tags.Tag.Length > 2 && !string.IsNullOrEmpty(ArtistData.Artist.Tags.Tag[2].Name))
                     {
                         LabelTags.Text += ", " + Server.HtmlEncode(ArtistData.Artist.Tags.Tag[2].Name);
                     }
-                    if (!string.IsNullOrEmpty(ArtistData.Artist.Tags.Tag[3].Name))
+                    if (ArtistData.Artist.Tags.Tag.Length > 3 && !string.IsNullOrEmpty(ArtistData.Artist.Tags.Tag[3].Name))
                     {
                         LabelTags.Text += ", " + Server.HtmlEncode(ArtistData.Artist.Tags.Tag[3].Name);
                     }
 
                     //Set the album info label text
-                    if (AlbumData.Album != null && AlbumData.Album.Wiki != null && !string.IsNullOrEmpty(AlbumData.Album.Wiki.Content))
+                    if (AlbumData != null && AlbumData.Album != null && AlbumData.Album.Wiki != null && !string.IsNullOrEmpty(AlbumData.Album.Wiki.Content))
                     {
-                        LabelWiki.Text = System.Text.RegularExpressions.Regex.Replace(AlbumData.Album.Wiki.Content, "</?(a|A).*?>", "");
+                        LabelWiki.Text = Server.HtmlEncode(System.Text.RegularExpressions.Regex.Replace(AlbumData.Album.Wiki.Content, "</?(a|A).*?>", ""));
                     }
 
                     //Set the Artist bio label text
                     if (ArtistData.Artist != null && !string.IsNullOrEmpty(ArtistData.Artist.Bio.Content))
                     {
-                        LabelBio.Text = System.Text.RegularExpressions.Regex.Replace(ArtistData.Artist.Bio.Content, "</?(a|A).*?>", "");
+                        LabelBio.Text = Server.HtmlEncode(System.Text.RegularExpressions.Regex.Replace(ArtistData.Artist.Bio.Content, "</?(a|A).*?>", ""));
                     }
 
                     //append the upcoming artist events to a Literal control
