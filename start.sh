@@ -10,8 +10,8 @@ dotnet build BackEnd.slnx -v q -nologo
 mkdir -p "$run"
 trap 'kill $(jobs -p) 2>/dev/null' EXIT
 mono stubs/bin/Debug/net48/Stubs.exe 18082 &
-http_proxy=http://127.0.0.1:18082 fastcgi-mono-server4 /applications=/:"$PWD/002_LastFMWeb/src" /socket=tcp:127.0.0.1:18081 > "$run/fastcgi.log" 2>&1 &
-nginx -p "$run/" -e error.log -c "$PWD/002_LastFMWeb/nginx.conf" &
+http_proxy=http://127.0.0.1:18082 fastcgi-mono-server4 /applications=/:"$PWD/LastFMWeb" /socket=tcp:127.0.0.1:18081 > "$run/fastcgi.log" 2>&1 &
+nginx -p "$run/" -e error.log -c "$PWD/LastFMWeb/nginx.conf" &
 for i in $(seq 60); do curl -sfo /dev/null http://127.0.0.1:18080/Default.aspx && break; sleep 1; done
 echo "Page: http://127.0.0.1:18080/Default.aspx?artist=Copper+Harbour&album=Low+Tide&lang=en"
 if [ "$1" = test ]; then
